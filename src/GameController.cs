@@ -224,7 +224,7 @@ public class GameController : MonoBehaviour
                 GameControllerMenu.currentKnife = GameControllerMenu.shopManager.Knifes[i].itemPrefab;
             }
         } 
-        for (int j = 0; j < GameControllerMenu.levelManager.Levels.Length; j++)
+        for (int j = 0; j < GameControllerMenu.levelManager.Levels.Count; j++)
         {
             if (UIManagerMenu.GameplayMenu.level.stage >= GameControllerMenu.levelManager.Levels[j].minStage && UIManagerMenu.GameplayMenu.level.stage <= GameControllerMenu.levelManager.Levels[j].maxStage) {
                 GameControllerMenu.nTrunkKnifes = GameControllerMenu.levelManager.Levels[j].normalKnifes;

@@ -1,0 +1,2 @@
+// The engine's state is static: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
