@@ -35,7 +35,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Start, the physics step, Update, coroutines, animation events, deferred destroys, a
-        /// pending scene load, then the input of this frame is cleared.
+        /// pending scene load, then the input of this frame is cleared. What the host did between
+        /// frames is settled first.
         /// </summary>
         public static void Frame()
         {
@@ -211,6 +212,7 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            EndOfFrame();
             frame++;
             Time.timeAsDouble += Time.deltaTime;
             foreach (MonoBehaviour m in All<MonoBehaviour>())
@@ -243,6 +245,16 @@ namespace UnityEngine
             {
                 a.Tick();
             }
+            EndOfFrame();
+            Input.Clear();
+        }
+
+        /// <summary>
+        /// Deferred destroys, then a pending scene load. Also run before a frame, for what the host
+        /// did between frames, as Unity's input comes within a frame.
+        /// </summary>
+        static void EndOfFrame()
+        {
             Object[] queue = destroyQueue.ToArray();
             destroyQueue.Clear();
             foreach (Object o in queue)
@@ -254,7 +266,6 @@ namespace UnityEngine
                 loadPending = false;
                 Load(true);
             }
-            Input.Clear();
         }
 
         /// <summary>
