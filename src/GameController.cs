@@ -108,6 +108,13 @@ public class GameController : MonoBehaviour
             if (isRewardReady())
             {
                 rewardTimer.menuReward.interactable = rewardTimer.gameOverReward.interactable = true;
+                if (!UIManagerMenu.MainMenu.NotificationisShown)
+                {
+                    GameObject card = Instantiate(UIManagerMenu.MainMenu.rewardNotificationPrefab);
+                    card.transform.SetParent(UIManagerMenu.MainMenu.rewardUIContainer.transform, false);
+                    card.GetComponent<Notification>().Initialise(UIManagerMenu.MainMenu.rewardNotificationIcon, "READY", "+100 cherries", UIManagerMenu.MainMenu.rewardNotificationColor);
+                    UIManagerMenu.MainMenu.NotificationisShown = true;
+                }
             }
             else
             {
