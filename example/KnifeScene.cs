@@ -51,9 +51,9 @@ public static class KnifeScene
 
         Transform canvas = Make("Canvas", null).transform;
 
-        // Main menu
+        // The cherries, shown on every screen, then the main menu
+        Text cherries = Label("Cherries", canvas);
         GameObject menu = Panel("MainMenu", canvas);
-        Text cherries = Label("Cherries", menu.transform);
         Text menuStage = Label("StageText", menu.transform);
         Text menuScore = Label("ScoreText", menu.transform);
         NewButton(menu.transform, "Play", gc.Play);
