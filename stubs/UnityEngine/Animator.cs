@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        [System.NonSerialized]
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [System.NonSerialized]
         readonly List<(AnimationEvent, double)> playing = new List<(AnimationEvent, double)>();
         List<AnimationEvent> events = new List<AnimationEvent>();
 

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         Point,
         Bilinear,
-        Trilinear,
     }
 
     public class Texture2D : Object

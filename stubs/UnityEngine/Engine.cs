@@ -133,7 +133,7 @@ namespace UnityEngine
                             Send(m, "Awake");
                         }
                     }
-                    bool run = go.activeInHierarchy && b.enabledSelf && !b.destroyed;
+                    bool run = go.activeInHierarchy && b.enabledSelf;
                     if (run != b.running)
                     {
                         b.running = run;

@@ -16,10 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -206,11 +202,6 @@ namespace UnityEngine
                     Engine.Refresh(gameObject, false);
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return running; }
         }
 
         /// <summary>

@@ -51,11 +51,6 @@ namespace UnityEngine
             return id;
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Copies the whole hierarchy of a GameObject, or of a component's GameObject. References
         /// into the copied hierarchy point at the copies; others are kept. Awake and OnEnable of the
@@ -117,7 +112,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool engine = t.Assembly == typeof(Object).Assembly;
-                    if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)
                         || !(engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                     {
                         continue;
@@ -156,7 +151,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (type.IsSerializable && type.Assembly != typeof(object).Assembly)
+            if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = Activator.CreateInstance(type, true);
                 CopyFields(value, copy, map);

@@ -27,16 +27,10 @@ namespace UnityEngine
         {
             get { return 0.02f; }
         }
-
-        public static float time
-        {
-            get { return (float)timeAsDouble; }
-        }
     }
 
     public enum KeyCode
     {
-        None,
         Space,
         Escape,
     }

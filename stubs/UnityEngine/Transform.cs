@@ -27,11 +27,6 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Vector3 lossyScale
         {
             get
