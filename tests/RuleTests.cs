@@ -198,11 +198,13 @@ public class RuleTests : GameTest
         events.Execute("x", 4);
         Assert.Equal(new[] { 1, -1, 2, -3 }, calls);
 
+        Action nine = () => calls.Add(9);
         var plain = EventDictionary<string>.Create();
-        plain.RegistEvent("y", () => calls.Add(9));
+        plain.RegistEvent("y", nine);
         plain.Execute("y");
-        plain.RemoveEvent("y", () => calls.Add(9));
-        Assert.Equal(9, calls.Last());
+        plain.RemoveEvent("y", nine);
+        plain.Execute("y");
+        Assert.Equal(new[] { 1, -1, 2, -3, 9 }, calls);
     }
 
     [Fact]
