@@ -36,6 +36,14 @@ public abstract class GameTest : IDisposable
     protected static int Lives => UI.GameplayMenu.spawnLives.lives.Count;
 
     /// <summary>
+    /// The shop's tile for a knife.
+    /// </summary>
+    protected static ShopPrefabConfig Tile(string name)
+    {
+        return UI.ShopMenu.ItemsContainer.transform.Cast<Transform>().First(t => t.name == name).GetComponent<ShopPrefabConfig>();
+    }
+
+    /// <summary>
     /// Clicks a shown button, then lets one frame run, as a player can't click twice at once.
     /// </summary>
     protected static void Click(string name)

@@ -122,7 +122,7 @@ public class RuleTests : GameTest
         PlayerPrefs.SetString("KnifeUsing", "Knife3");
         Gc.Restart();
         Frames(2);
-        ShopPrefabConfig tile = UI.ShopMenu.ItemsContainer.transform.Cast<Transform>().First(t => t.name == "Knife3").GetComponent<ShopPrefabConfig>();
+        ShopPrefabConfig tile = Tile("Knife3");
         Assert.True(tile.isPurchased && tile.isUsing);
         Assert.Equal("Knife3", PlayerPrefs.GetString("ItemSelected"));
         Assert.Equal("Knife3", Game.knife.name);

@@ -7,11 +7,6 @@ using Xunit;
 /// </summary>
 public class ShopTests : GameTest
 {
-    static ShopPrefabConfig Tile(string name)
-    {
-        return UI.ShopMenu.ItemsContainer.transform.Cast<Transform>().First(t => t.name == name).GetComponent<ShopPrefabConfig>();
-    }
-
     static GameObject UnlockPanel => UI.ShopMenu.unlockNowItem.gameObject;
 
     [Fact]
