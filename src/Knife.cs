@@ -66,9 +66,8 @@ public class Knife : MonoBehaviour
             if(setPosition)
             {
                 Vector2 NewPosition = new Vector2(0,KnifePosition);
-                // Moves 20% of the remaining gap per frame at the default 0.02 fixed step (10 *
-                // 0.02).
-                transform.position = Vector2.Lerp(transform.position, NewPosition, 10f * Time.fixedDeltaTime);
+                // Moves 10 * deltaTime of the remaining gap per frame, 20% at 50 frames a second.
+                transform.position = Vector2.Lerp(transform.position, NewPosition, 10f * Time.deltaTime);
             }
 
             // Exact float equality. Until it holds, setPosition stays true and the lerp keeps
@@ -120,7 +119,7 @@ public class Knife : MonoBehaviour
 
             // worldPositionStays keeps the knife's world pose, so it then rotates with the trunk.
             gameObject.transform.SetParent(col.gameObject.GetComponent<Trunk>().SwordsContainer.transform, true);
-            col.gameObject.GetComponent<Trunk>().swords.Add(col.gameObject);
+            col.gameObject.GetComponent<Trunk>().swords.Add(gameObject);
 
             gameObject.transform.position = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y - offsetPosition);
             gameObject.transform.localScale = new Vector3(1f, 1f, 0f);

@@ -36,9 +36,8 @@ public class Trunk : MonoBehaviour
 
     void Update()
     {
-        // Uses fixedDeltaTime, so at the default 0.02 step a speed of 200 turns 4 degrees per
-        // frame whatever the frame rate.
-        rb2D.MoveRotation(rb2D.rotation + currentspeed * Time.fixedDeltaTime);
+        // Uses deltaTime, so a speed of 200 turns 200 degrees a second whatever the frame rate.
+        rb2D.MoveRotation(rb2D.rotation + currentspeed * Time.deltaTime);
 
         // Decremented by timeScale once per frame, so the interval counts frames, not seconds, and
         // halts while timeScale is 0.

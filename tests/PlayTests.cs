@@ -54,8 +54,19 @@ public class PlayTests : GameTest
         Frames(10);
         Assert.NotEqual(stuck, knife.transform.position);
         Assert.Equal(Vector2.zero, knife.GetComponent<Rigidbody2D>().velocity);
+        Assert.Equal(new[] { knife }, Game.trunk.swords);
         WaitFor(() => Game.knife != null);
         Assert.NotSame(knife, Game.knife);
+
+        // Frames of half the game time turn the trunk half as far: its speed is per second.
+        float before = Game.trunk.rb2D.rotation;
+        Frames(1);
+        float turn = Game.trunk.rb2D.rotation - before;
+        Game.TimeScale = 0.5f;
+        Frames(1);
+        before = Game.trunk.rb2D.rotation;
+        Frames(1);
+        Assert.Equal(turn / 2, Game.trunk.rb2D.rotation - before, 3);
     }
 
     [Fact]
