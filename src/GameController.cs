@@ -123,7 +123,7 @@ public class GameController : MonoBehaviour
                 ulong diff = ((ulong)DateTime.Now.Ticks - rewardTimer.lastRewardOpen);
                 ulong m = diff / TimeSpan.TicksPerMillisecond;
 
-                float secondsLeft = (float)(rewardTimer.msToWait - m) / 1000f;
+                float secondsLeft = (rewardTimer.msToWait - m) / 1000f;
 
                 string r = "";
                 // Formats as hh:mm:ss. For 3725.4 seconds, 3725 / 3600 = 1 gives "01" and leaves
@@ -156,7 +156,7 @@ public class GameController : MonoBehaviour
     {
         ulong diff = ((ulong)DateTime.Now.Ticks - rewardTimer.lastRewardOpen);
         ulong m = diff / TimeSpan.TicksPerMillisecond;
-        float secondsLeft = (float)(rewardTimer.msToWait - m) / 1000f;
+        float secondsLeft = (rewardTimer.msToWait - m) / 1000f;
 
         if (secondsLeft < 0)
         {
@@ -362,33 +362,33 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// The first awns spawn points each get a random object. Every spawn point is destroyed
-    /// afterwards, used or not. With 5 points and awns 2, two objects appear and all five points
-    /// are destroyed.
+    /// The first spawnLimit spawn points each get a random object. Every spawn point is
+    /// destroyed afterwards, used or not. With 5 points and spawnLimit 2, two objects appear and
+    /// all five points are destroyed.
     /// </summary>
     void SpawningObjects(bool boss)
     {
         int spawnPoints = 0;
-        foreach (GameObject sp in GameControllerMenu.trunk.GetComponent<Trunk>().SpawnPoints)
+        foreach (GameObject sp in GameControllerMenu.trunk.SpawnPoints)
         {
-            int awns = 0;
+            int spawnLimit = 0;
             if (boss)
             {
-                awns = GameControllerMenu.bTrunkSpawns;
+                spawnLimit = GameControllerMenu.bTrunkSpawns;
             }
             else
             {
-                awns = GameControllerMenu.nTrunkSpawns;
+                spawnLimit = GameControllerMenu.nTrunkSpawns;
             }
 
-            if (spawnPoints < awns)
+            if (spawnPoints < spawnLimit)
             {
                 int r = UnityEngine.Random.Range(0, GameControllerMenu.TrunksManager.spawnObjects.Count);
                 GameObject prefab = GameControllerMenu.TrunksManager.spawnObjects[r].objects;
                 GameObject item = Instantiate(prefab);
                 // Parented with worldPositionStays false, then the spawn point's world pose is
                 // copied over it.
-                item.transform.SetParent(sp.transform.parent.transform, false);
+                item.transform.SetParent(sp.transform.parent, false);
                 Rigidbody2D rb = item.GetComponent<Rigidbody2D>();
                 // Kinematic, so the object moves with the trunk instead of falling under gravity.
                 rb.bodyType = RigidbodyType2D.Kinematic;
@@ -403,7 +403,7 @@ public class GameController : MonoBehaviour
                 spawnPoints++;
             }
 
-            else if (spawnPoints >= awns)
+            else if (spawnPoints >= spawnLimit)
             {
                 Destroy(sp.gameObject);
             }
@@ -880,10 +880,8 @@ public class GameController : MonoBehaviour
             UIManagerMenu.GameOverMenu.TotalStages.text = "关卡进度 " + UIManagerMenu.GameplayMenu.level.stage.ToString();
 
             //失败后发送消息给游戏中心
-            int score = instance.UIManagerMenu.GameplayMenu.HighScore;
-            GameControllerMenu.gps.PostScore(score);
-            int gelevel = PlayerPrefs.GetInt("Stage", 1);
-            GameControllerMenu.gps.PostStage(gelevel);
+            GameControllerMenu.gps.PostScore(instance.UIManagerMenu.GameplayMenu.HighScore);
+            GameControllerMenu.gps.PostStage(PlayerPrefs.GetInt("Stage", 1));
         }
 
 
