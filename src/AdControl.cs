@@ -58,7 +58,7 @@ public class AdControl : MonoBehaviour {
 
     public void HideAd()
     {
-        AndroidUtil.Instance.UtiMethodVoidNoParam("HideAd");
+        AndroidUtil.Instance.UtilMethodVoidNoParam("HideAd");
     }
 
     /// <summary>

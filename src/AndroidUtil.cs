@@ -91,7 +91,7 @@ public class AndroidUtil
         }
     }
     //调用帮助类没有返参方法
-    public void UtiMethodVoidNoParam(string method)
+    public void UtilMethodVoidNoParam(string method)
     {
         try
         {
@@ -109,8 +109,7 @@ public class AndroidUtil
     public int OnExit()
     {
         Debug.LogError("ExitGame");
-        int ret = UtilMethod<int>(0, "ExitGame");
-        return ret;
+        return UtilMethod<int>(0, "ExitGame");
     }
 
     /// <summary>
