@@ -123,8 +123,7 @@ public class Knife : MonoBehaviour
 
             gameObject.transform.position = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y - offsetPosition);
             gameObject.transform.localScale = new Vector3(1f, 1f, 0f);
-            var swordsCollider = col.gameObject;
-            PlayAnim(swordsCollider, "Hit");
+            PlayAnim(col.gameObject, "Hit");
 
             // Cleared before TimeToSpawn. BossFightConfig waits for this field to become non-null
             // again.

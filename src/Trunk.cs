@@ -87,11 +87,11 @@ public class Trunk : MonoBehaviour
             SwordsRB.bodyType = RigidbodyType2D.Dynamic;
             // Knives right of centre fly left and the rest fly right, at 45–50 units/s with a
             // small vertical spread.
-            if (child.transform.localPosition.x > 0)
+            if (child.localPosition.x > 0)
             {
                 SwordsRB.velocity = new Vector2(Random.Range(-45f, -50f), Random.Range(1.5f, -1.5f));
             }
-            else if (child.transform.localPosition.x <= 0 || child.transform.localPosition.x == 0)
+            else if (child.localPosition.x <= 0)
             {
                 SwordsRB.velocity = new Vector2(Random.Range(45f, 50f), Random.Range(1.5f, -1.5f));
             }

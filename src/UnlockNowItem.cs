@@ -44,7 +44,7 @@ public class UnlockNowItem : MonoBehaviour
 			{
 				k.isPurchased = item.isPurchased;
                 k.isUsing = item.isUsing;
-				//set kinfe using
+				//set knife using
 				PlayerPrefs.SetString ("KnifeUsing", ItemName);
 			}
 		}

@@ -27,7 +27,7 @@ public class Visit2Earn : MonoBehaviour
             PlayerPrefs.SetInt(gameObject.name,1);
 
 
-            GameObject reward = Instantiate(GameController.instance.UIManagerMenu.MainMenu.rewardPrefab) as GameObject;
+            GameObject reward = Instantiate(GameController.instance.UIManagerMenu.MainMenu.rewardPrefab);
             reward.transform.SetParent(GameController.instance.UIManagerMenu.MainMenu.rewardUIContainer.transform, false);
             reward.GetComponent<Text>().text = "+50";
         }
