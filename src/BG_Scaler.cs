@@ -21,12 +21,12 @@ public class BG_Scaler : MonoBehaviour
         }
  
         sr.sprite.texture.filterMode = FilterMode.Point;
-        double worldScreenHeightInUnits = sr.sprite.bounds.size.x;
+        double spriteWidthInUnits = sr.sprite.bounds.size.x;
         double worldScreenHeightInUnitsCam = Camera.main.orthographicSize * 2.0;
         // Camera view width in world units. For example, orthographicSize 5 on 1080x1920 gives 10
         // / 1920 * 1080 = 5.625.
-        double realWorldScreenHeight = ((double)(worldScreenHeightInUnitsCam / Screen.height) * Screen.width);
-        this.transform.localScale = new Vector2(1f, 1f) * (float)(realWorldScreenHeight / worldScreenHeightInUnits);
+        double worldScreenWidthInUnits = (worldScreenHeightInUnitsCam / Screen.height) * Screen.width;
+        this.transform.localScale = new Vector2(1f, 1f) * (float)(worldScreenWidthInUnits / spriteWidthInUnits);
     }
 
     void fitCameraHeight()
@@ -38,10 +38,10 @@ public class BG_Scaler : MonoBehaviour
         }
  
         sr.sprite.texture.filterMode = FilterMode.Point;
-        double worldScreenHeightInUnits = sr.sprite.bounds.size.y;
+        double spriteHeightInUnits = sr.sprite.bounds.size.y;
         double worldScreenHeightInUnitsCam = Camera.main.orthographicSize * 2.0;
         // Uniform scale so the sprite height fills the view. A 5-unit sprite with orthographicSize
         // 5 gets scale 2.
-        this.transform.localScale = new Vector2(1f, 1f) * (float)(worldScreenHeightInUnitsCam / worldScreenHeightInUnits);
+        this.transform.localScale = new Vector2(1f, 1f) * (float)(worldScreenHeightInUnitsCam / spriteHeightInUnits);
     }
 }
