@@ -203,7 +203,7 @@ public class Level
     /// <summary>
     /// Latch so the boss-fight UI spawns once per boss. It resets to 0 whenever no boss is active.
     /// </summary>
-    int i;
+    int bossFightSpawned;
 
     public void Update()
     {
@@ -213,18 +213,18 @@ public class Level
         {
             Stage.color = GameController.instance.UIManagerMenu.GameplayMenu.LockedLevelColor;
             Stage.text = "关卡进度 "+GameController.instance.UIManagerMenu.GameplayMenu.level.stage.ToString();
-            i = 0;
+            bossFightSpawned = 0;
         }
         else  
             if(subLevels.OnBoss)
             {
                 Stage.color = GameController.instance.UIManagerMenu.GameplayMenu.BossLevelColor;
                 Stage.text = "挑战关卡: "+GameController.instance.GameControllerMenu.BossName;
-                if(i == 0)
+                if(bossFightSpawned == 0)
                 {
                     Stage.gameObject.SetActive(false);
                     GameController.instance.SpawnUI(GameController.instance.UIManagerMenu.GameplayMenu.BossFight);
-                    i++;
+                    bossFightSpawned++;
                 }
             }
 
