@@ -17,7 +17,6 @@ public class _GameController
     public GameObject currentKnife, currentTrunk, currentBoss;
     [HideInInspector]
     public string BossName;
-    [HideInInspector]
     public enum _bossType { Normal,Rare,Legendary}
     [HideInInspector]
     public _bossType BossType;

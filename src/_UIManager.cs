@@ -259,7 +259,6 @@ public class SubLevels
     [HideInInspector]
     public bool OnLevel_1, OnLevel_2, OnLevel_3, OnLevel_4, OnBoss, LevelUp;
 
-    [HideInInspector]
     public void Update()
     {
         // The current colour is assigned only when it differs, while the locked colour is assigned
