@@ -51,7 +51,7 @@ public class GameController : MonoBehaviour
         setPrefab();
         GenerateLifes(UIManagerMenu.GameplayMenu.TotalLives);
         UIManagerMenu.GameplayMenu.RemainingLives = UIManagerMenu.GameplayMenu.TotalLives;
-        SettingPlayerPrefabs();
+        SettingPlayerPrefs();
         // Screen names from an earlier session are cleared before the main menu is set as current.
         PlayerPrefs.DeleteKey("LastUI");
         PlayerPrefs.DeleteKey("CurrentUI");
@@ -196,7 +196,7 @@ public class GameController : MonoBehaviour
         GameControllerMenu.lBossCount = UnityEngine.Random.Range(lvl.bossSpawns.lBossMin, lvl.bossSpawns.lBossMax);
     }
 
-    public void SettingPlayerPrefabs()
+    public void SettingPlayerPrefs()
     {
         if (PlayerPrefs.HasKey("Score"))
         {
@@ -793,7 +793,7 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Runs once per frame from Update. Cherries are written to PlayerPrefs here before
-    /// SettingPlayerPrefabs reads them back, so an in-memory change survives that reload.
+    /// SettingPlayerPrefs reads them back, so an in-memory change survives that reload.
     /// </summary>
     void AllUpdates()
     {
@@ -806,7 +806,7 @@ public class GameController : MonoBehaviour
         UIManagerMenu.GameplayMenu.level.subLevels.Update();
         // Must stay after the Cherries write above, because when not testing it reloads Cherries
         // from PlayerPrefs every frame.
-        SettingPlayerPrefabs();
+        SettingPlayerPrefs();
 
         UIManagerMenu.MainMenu.Cherries.text = GameControllerMenu.Cherries.ToString();
         UIManagerMenu.GameplayMenu.CurrentScore.text = UIManagerMenu.GameplayMenu.currentScore.ToString();
